@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum CurtainOrderType {
+
+    /// <summary>
+    /// Order in which the curtain pieces are processed.
+    /// </summary>
+    TopLeftToBottomRight,
+    BottomLeftToTopRight,
+    Spiral
+}

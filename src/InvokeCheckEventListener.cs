@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Listener type for the invoke-check event; its behaviour is set in the inspector.
+/// </summary>
+public class InvokeCheckEventListener : GameEventListener
+{
+	
+}
