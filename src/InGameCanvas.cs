@@ -122,7 +122,7 @@ public class InGameCanvas : MonoBehaviour
         var data = _inputManager.PrimaryInputData;
         if (data.Anything)
         {
-            if (data.Phase == TouchPhase.Began)
+            if (data.Phase == InputPhase.Began)
             {
                 var is_pointer = IsPointerOverUIObject(data);
                 // Only a touch that begins counts, so a drag that began elsewhere does not close

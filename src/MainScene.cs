@@ -60,7 +60,7 @@ public class MainScene : MonoBehaviour
         {
             bool is_pointer = EventSystem.current.IsPointerOverGameObject(0);
             // Ignored while a fade is running, so repeated taps do not restart the transition.
-            if (inputData.Phase == TouchPhase.Began && !is_pointer && !_sceneLoader.Fading)
+            if (inputData.Phase == InputPhase.Began && !is_pointer && !_sceneLoader.Fading)
             {
                 if (!_audioManager.Sfx.IsPlaying(Sfxs.StageSelect))
                 {

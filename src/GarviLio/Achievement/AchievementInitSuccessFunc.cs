@@ -1,0 +1,4 @@
+namespace GarviLio.Achievement
+{
+    public delegate void AchievementInitSuccessFunc();
+}

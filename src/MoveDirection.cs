@@ -1,0 +1,6 @@
+public enum MoveDirection
+{
+    None,
+    Horizontal,
+    Vertical
+}
