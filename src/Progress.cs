@@ -104,7 +104,8 @@ public class Progress : ScriptableObject
                     if (readLength < Cleared.Length) {
                         // Skips the rest of the Cleared block, and returns once the running count
                         // nears the expected length.
-                        for (int i = 0; i < Cleared.Length - readLength; i++) {
+                        int skipCount = Cleared.Length - readLength;
+                        for (int i = 0; i < skipCount; i++) {
                             if (readLength + 1 < fileLength) {
                                 bool dummy = br.ReadBoolean();
                                 readLength++;

@@ -349,7 +349,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.GetValue(target) != null)
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.GetValue(target) != null)
                     {
                         continue;
                     }
@@ -367,7 +367,7 @@ namespace UnityEngine
                     {
                         value = Activator.CreateInstance(type);
                     }
-                    else if (type.IsClass && type.IsSerializable && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type)
+                    else if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type)
                         && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null && !(type.Namespace ?? "").StartsWith("System"))
                     {
                         value = Activator.CreateInstance(type);
