@@ -179,7 +179,7 @@ namespace UnityEngine
         static void LoadNow(int index)
         {
             PendingScene = -1;
-            foreach (var go in SceneObjects.Where(g => g.transform.parent == null && !g.root()._persistent).ToList())
+            foreach (var go in SceneObjects.Where(g => g.transform.parent == null && !g._persistent).ToList())
             {
                 DestroyNow(go);
             }
@@ -191,8 +191,6 @@ namespace UnityEngine
             Console.WriteLine("[scene] loaded " + index + " " + ActiveScene.name);
             SceneManager.sceneLoaded?.Invoke(ActiveScene, LoadSceneMode.Single);
         }
-
-        static GameObject root(this GameObject go) => go.transform.root.gameObject;
 
         internal static void FlushAwake()
         {

@@ -22,7 +22,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public class Camera : Behaviour
