@@ -28,8 +28,7 @@ namespace UnityEngine
             var timers = _pending[name] = new List<EngineHost.Timer>();
             foreach (var e in events)
             {
-                EngineHost.Schedule(this, e.Time, () => gameObject.SendMessage(e.Message));
-                timers.Add(EngineHost.Timers[EngineHost.Timers.Count - 1]);
+                timers.Add(EngineHost.Schedule(this, e.Time, () => gameObject.SendMessage(e.Message)));
             }
         }
 

@@ -310,9 +310,11 @@ namespace UnityEngine
             r.ResumeAt = r.Enumerator.Current is WaitForSeconds w ? Time.timeAsDouble + w.Seconds : 0d;
         }
 
-        internal static void Schedule(Component owner, float delay, Action action)
+        internal static Timer Schedule(Component owner, float delay, Action action)
         {
-            Timers.Add(new Timer { Owner = owner, At = Time.timeAsDouble + delay, Action = action });
+            var timer = new Timer { Owner = owner, At = Time.timeAsDouble + delay, Action = action };
+            Timers.Add(timer);
+            return timer;
         }
 
         /// <summary>Calls a message method by name, as the engine does; an exception is logged.</summary>
