@@ -55,7 +55,12 @@ public static partial class GameHost
             meshSet.Meshes.Add(new Mesh { name = "Value" + (i + 1) });
         }
         EngineHost.AddResource("Sets/ValueMeshSet", meshSet);
-        EngineHost.AddResource("Prefabs/Tutorials/MB_Tut_Drag", EngineHost.Prefab("MB_Tut_Drag", typeof(Animator), typeof(DragTutorial)));
+        var tutDrag = EngineHost.Prefab("MB_Tut_Drag", typeof(Animator), typeof(TutorialController), typeof(DragTutorial));
+        tutDrag.GetComponent<Animator>().OnTrigger("Next", 1f, "DestroySelf");
+        var tutorial = tutDrag.GetComponent<TutorialController>();
+        Set(tutorial, "_type", TutorialType.ActionToMove);
+        tutorial._actionEvents.AddListener(tutDrag.GetComponent<DragTutorial>().CheckToNextPhase);
+        EngineHost.AddResource("Prefabs/Tutorials/MB_Tut_Drag", tutDrag);
     }
 
     static void FloatAsset(string name, float value)

@@ -38,8 +38,8 @@ public static partial class GameHost
 
         var loader = Make("SceneLoader", null, Vector3.zero);
         var fade = loader.AddComponent<Animator>();
-        fade.OnTrigger("fadeOut", 0.3f, "OnFadeComplete");
-        fade.OnTrigger("fadeIn", 0.3f, "OnFadeInComplete");
+        fade.OnTrigger("fadeOut", 1f, "OnFadeComplete");
+        fade.OnTrigger("fadeIn", 1f, "OnFadeInComplete");
         loader.AddComponent<SceneLoader>();
 
         var audio = Make("AudioManager", null, Vector3.zero);
@@ -214,7 +214,7 @@ public static partial class GameHost
     static void BuildInGameCanvas()
     {
         var canvas = Make("InGameCanvas", null, Vector3.zero, typeof(RectTransform));
-        var safePanel = Make("SafePanel", canvas.transform, Vector3.zero, typeof(RectTransform));
+        var safePanel = Make("SafePanel", canvas.transform, Vector3.zero, typeof(RectTransform), typeof(SafeArea));
         var stageParent = Make("StageParent", safePanel.transform, new Vector3(540f, 1820f, 0f), typeof(RectTransform));
         Make("Stage", stageParent.transform, Vector3.zero, typeof(RectTransform)).AddComponent<Text>();
 

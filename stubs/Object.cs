@@ -56,13 +56,15 @@ namespace UnityEngine
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         var v = f.GetValue(pair.Key);
-                        f.SetValue(pair.Value, v is Object o && map.TryGetValue(o, out var mapped) ? mapped : v);
+                        f.SetValue(pair.Value, v is UnityEngine.Events.UnityEvent e ? e.Remap(Mapped) : Mapped(v));
                     }
                 }
             }
             EngineHost.Building--;
             EngineHost.FlushAwake();
             return clone as T;
+
+            object Mapped(object v) => v is Object o && map.TryGetValue(o, out var mapped) ? mapped : v;
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)

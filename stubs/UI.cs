@@ -24,6 +24,18 @@ namespace UnityEngine.Events
                 call();
             }
         }
+
+        /// <summary>Instantiate's copy: a listener whose target map gives a copy of calls the copy.</summary>
+        internal UnityEvent Remap(Func<object, object> map)
+        {
+            var copy = new UnityEvent();
+            foreach (var call in _calls)
+            {
+                var target = map(call.Target);
+                copy._calls.Add(target == call.Target ? call : (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, call.Method));
+            }
+            return copy;
+        }
     }
 
     [Serializable]

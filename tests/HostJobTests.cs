@@ -129,7 +129,7 @@ public class HostJobTests : HostTest
 
         loader.FadeToScene(2);
         loader.FadeToScene(3);
-        Run("wait 1");
+        Run("wait 3");
 
         Assert.Equal(2, Scene);
         Assert.False(loader.Fading);

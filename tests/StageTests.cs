@@ -25,12 +25,20 @@ public class StageTests : HostTest
     }
 
     [Fact]
-    public void TheDragTutorialShowsOnceOnTheFirstStages()
+    public void TheDragTutorialShowsOnceOnTheFirstStagesAndGoesAfterAPressOnABlock()
     {
         OpenStage(1, p => p.TutDragViewed = false);
 
         Assert.NotNull(Find<DragTutorial>());
         Assert.True(Saved().TutDragViewed);
+
+        Run("tap 540 1200", "wait 3");
+        Assert.NotNull(Find<DragTutorial>());
+
+        Run("tap 180 600", "wait 0.5");
+        Assert.NotNull(Find<DragTutorial>());
+        Run("wait 0.5");
+        Assert.Null(Find<DragTutorial>());
 
         Run("key escape", "tap 540 960", "wait 3");
         Assert.Equal(5, Scene);
@@ -122,14 +130,16 @@ public class StageTests : HostTest
     }
 
     [Fact]
-    public void ToNextOpensTheCreditsTheFirstTimeAllIsClearedAndStageSelectAfter()
+    public void ClearingTheLastStageOpensTheCreditsWithTheTitleMusicAndStageSelectAfter()
     {
-        OpenStage(10, p => p.Cleared = Enumerable.Repeat(true, 80).ToArray());
+        OpenStage(80, p => p.ExplanationsViewed = Enumerable.Repeat(true, p.ExplanationsViewed.Length).ToArray());
 
-        Find<StageScene>().ToNext();
-        Run("wait 3");
+        Solve();
+        Run("wait 2");
         Assert.Equal(2, Scene);
         Assert.True(Saved().ClearedCreditViewed);
+        Assert.True(Audio.Music.IsPlaying(Bgms.Title));
+        Assert.Equal(-22f, Audio._mixerControl.GetMusicVolume());
 
         UnityEngine.SceneManagement.SceneManager.LoadScene(14);
         Run("wait 3");
