@@ -52,9 +52,7 @@ public class AnswerBehaviour : MonoBehaviour
     }
     public bool CheckAnswer()
     {
-        // The clamp caps the sum at 7. A sum of 9 with answer 7 still counts as correct here,
-        // while ScrapValues requires an exact match for its trigger.
-        var _v = Mathf.Clamp(_value,0,7);
+        var _v = _value;
         if (_v == _answer)
         {
             return true;

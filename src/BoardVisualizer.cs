@@ -22,14 +22,14 @@ public class BoardVisualizer : MonoBehaviour
     {
         // gap is read here but not used in the drawing below.
         float gap = Board.Gap;
-        // Lines run along x at each z from 0 to Width inclusive, so a board of width N gets N + 1
+        // Lines run along x at each z from 0 to Height inclusive, so a board of height N gets N + 1
         // lines.
-        for (int i = 0; i <= Board.Width; i++) {
+        for (int i = 0; i <= Board.Height; i++) {
             Gizmos.DrawLine(
                 new Vector3(0, 0, i), 
                 new Vector3(Board.Width, 0, i));
         }
-        for (int j = 0; j <= Board.Height; j++) {
+        for (int j = 0; j <= Board.Width; j++) {
             Gizmos.DrawLine(
                 new Vector3(j, 0, 0), 
                 new Vector3(j, 0, Board.Height));

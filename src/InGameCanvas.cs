@@ -275,7 +275,7 @@ public class InGameCanvas : MonoBehaviour
        ));
 
         _bigCircle.gameObject.SetActive(true);
-        _bigCircleImage.color = _bigOpenColor;
+        _bigCircleImage.color = _bigCloseColor;
         iTween.MoveTo(_bigCircle.gameObject, iTween.Hash(
          "position", _bigOpenPos.Value,
          "time", _time,

@@ -68,7 +68,7 @@ public class Progress : ScriptableObject
         // The write order here must match the read order in Load: the Cleared bools, then the
         // ExplanationsViewed bools, then TutDragViewed, ClearedCreditViewed and LastStage as a
         // 4-byte int.
-        FileStream fs = File.Open(Application.persistentDataPath + "/progress.pgs", FileMode.OpenOrCreate);
+        FileStream fs = File.Open(Application.persistentDataPath + "/progress.pgs", FileMode.Create);
         using (BinaryWriter bw = new BinaryWriter(fs)) {
             for (int i = 0; i < Cleared.Length; i++) {
                 bw.Write(Cleared[i]);
@@ -96,17 +96,16 @@ public class Progress : ScriptableObject
                 FileStream fs = File.Open(Application.persistentDataPath + "/progress.pgs", FileMode.Open);
                 using (BinaryReader br = new BinaryReader(fs)) {
                     int readLength = 0;
-                    // Reads as many Cleared entries as the file is longer than the expected size.
-                    for (int i = 0; i < info.Length - fileLength; i++) {
+                    // Reads the Cleared entries that the file holds.
+                    for (int i = 0; i < info.Length && i < Cleared.Length; i++) {
                         Cleared[i] = br.ReadBoolean();
                         readLength++;
                     }
                     if (readLength < Cleared.Length) {
-                        // Skips the rest of the Cleared block, and returns once the running count
-                        // nears the expected length.
+                        // Skips the rest of the Cleared block, and returns at the end of the file.
                         int skipCount = Cleared.Length - readLength;
                         for (int i = 0; i < skipCount; i++) {
-                            if (readLength + 1 < fileLength) {
+                            if (readLength + 1 <= info.Length) {
                                 bool dummy = br.ReadBoolean();
                                 readLength++;
                             } else {
@@ -115,26 +114,26 @@ public class Progress : ScriptableObject
                         }
                     }
                     for (int i = 0; i < ExplanationsViewed.Length; i++) {
-                        if (readLength + 1 < fileLength) {
+                        if (readLength + 1 <= info.Length) {
                             ExplanationsViewed[i] = br.ReadBoolean();
                             readLength++;
                         } else {
                             return;
                         }
                     }
-                    if (readLength + 1 < fileLength) {
+                    if (readLength + 1 <= info.Length) {
                         TutDragViewed = br.ReadBoolean();
                         readLength++;
                     } else {
                         return;
                     }
-                    if (readLength + 1 < fileLength) {
+                    if (readLength + 1 <= info.Length) {
                         ClearedCreditViewed = br.ReadBoolean();
                         readLength++;
                     } else {
                         return;
                     }
-                    if (readLength + 4 < fileLength) {
+                    if (readLength + 4 <= info.Length) {
                         LastStage = br.ReadInt32();
                         readLength += 4;
                     } else {

@@ -11,6 +11,11 @@ public class SafeArea : MonoBehaviour
         Refresh();
     }
 
+    void Update()
+    {
+        Refresh();
+    }
+
     void Refresh()
     {
         Rect safeArea = GetSafeArea();

@@ -66,8 +66,6 @@ public class Sfx : MonoBehaviour
         var v=FindAudioVariable(name);
         if (v != null)
         {
-            // Volume comes from the AudioVariable here, but the delayed path below plays at full
-            // scale.
             _audioSource.PlayOneShot(v.Clip,v.Volume);
         }
     }
@@ -79,13 +77,13 @@ public class Sfx : MonoBehaviour
         var v=FindAudioVariable(name);
         if (v != null)
         {
-            StartCoroutine(PlayOneShotDelayedRoutine(v.Clip,delayTime));
+            StartCoroutine(PlayOneShotDelayedRoutine(v.Clip,delayTime,v.Volume));
         }
     }
-    private IEnumerator PlayOneShotDelayedRoutine(AudioClip clip,float delayTime)
+    private IEnumerator PlayOneShotDelayedRoutine(AudioClip clip,float delayTime,float volume)
     {
         yield return new WaitForSeconds(delayTime);
-        _audioSource.PlayOneShot(clip);   
+        _audioSource.PlayOneShot(clip,volume);   
     }
     private AudioVariable FindAudioVariable(string name)
     {

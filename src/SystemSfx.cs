@@ -50,21 +50,18 @@ public class SystemSfx : MonoBehaviour
             _audioSource.PlayOneShot(v.Clip,v.Volume);
         }
     }
-    /// <summary>
-    /// The delayed one-shot ignores the entry's Volume and plays at scale 1.
-    /// </summary>
     public void PlayOneShotDelayed(string name, float delayTime)
     {
         var v=FindAudioVariable(name);
         if (v != null)
         {
-            StartCoroutine(PlayOneShotDelayedRoutine(v.Clip,delayTime));
+            StartCoroutine(PlayOneShotDelayedRoutine(v.Clip,delayTime,v.Volume));
         }
     }
-    private IEnumerator PlayOneShotDelayedRoutine(AudioClip clip, float delayTime)
+    private IEnumerator PlayOneShotDelayedRoutine(AudioClip clip, float delayTime, float volume)
     {
         yield return new WaitForSeconds(delayTime);
-        _audioSource.PlayOneShot(clip);
+        _audioSource.PlayOneShot(clip, volume);
     }
     private AudioVariable FindAudioVariable(string name)
     {

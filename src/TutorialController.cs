@@ -89,7 +89,7 @@ public class TutorialController : MonoBehaviour
                 bool input = false;
 
 #if UNITY_STANDALONE || UNITY_IOS || UNITY_ANDROID
-                input = Input.touchCount > 0;
+                input = Input.touchCount > 0 || Input.GetMouseButtonDown(0);
 #endif
 
                 if (input)

@@ -273,10 +273,9 @@ public class Tweening : MonoBehaviour {
     }
 
 
-    /// <summary>
-    /// No StopMove here, so a running move keeps going alongside this one.
-    /// </summary>
     public void MoveBy(Vector3 amount, float time, MyMath.EaseType type = MyMath.EaseType.Linear, TweenBeginFunction beginFunction = null, TweenEndFunction endFunction = null) {
+
+        StopMove();
 
         _moveRoutine = MoveByRoutine(amount, time, 0f, type, beginFunction, endFunction);
         StartCoroutine(_moveRoutine);
@@ -330,6 +329,8 @@ public class Tweening : MonoBehaviour {
     /// destroying the object ends it.
     /// </summary>
     public void MoveByPingpong(Vector3 amount, float time, float delay = 0f, MyMath.EaseType type = MyMath.EaseType.Linear) {
+
+        StopMove();
 
         _moveRoutine = MoveByRecursiveRoutine(amount, time, delay, type);
         StartCoroutine(_moveRoutine);
@@ -483,9 +484,7 @@ public class Tweening : MonoBehaviour {
             easingScale.y = function(start.y, target.y, timer.Percent);
             easingScale.z = function(start.z, target.z, timer.Percent);
 
-            // Uses linear interpolation, so the easing values computed above never reach the
-            // transform.
-            transform.localScale = Vector3.LerpUnclamped(start, target, timer.Percent);
+            transform.localScale = easingScale;
 
             yield return null;
         }

@@ -56,12 +56,12 @@ public class AndroidAndAchievementTests : HostTest
     }
 
     [Fact]
-    public void AchievementsButtonTriesToSignInAndShowsTheAchievementsUI()
+    public void AchievementsButtonTriesToSignInAndShowsNoAchievementsUIWhenItFails()
     {
         Boot("click Achievements");
 
         Assert.Contains("[gpgs] sign-in failed", Output);
-        Assert.Contains("[social] show achievements UI", Output);
+        Assert.DoesNotContain("[social] show achievements UI", Output);
     }
 
     [Fact]

@@ -58,18 +58,41 @@ public class ComponentTests : HostTest
     }
 
     [Fact]
-    public void TweeningScaleToAndRotateToEndOnTheirTargets()
+    public void TweeningScaleToAndRotateToEndOnTheirTargetsAndScaleToTakesItsEase()
     {
         var tweening = NewTweening();
         var turned = new Quaternion(0f, 0.7071068f, 0f, 0.7071068f);
 
-        tweening.ScaleTo(new Vector3(2f, 3f, 4f), 0.3f);
+        tweening.ScaleTo(new Vector3(2f, 3f, 4f), 0.6f, MyMath.EaseType.EaseOutCubic);
         tweening.RotateTo(turned, 0.3f);
+        EngineHost.Run(0.3f);
+        var halfway = tweening.transform.localScale;
         EngineHost.Run(0.4f);
 
+        // Eased out, half the time covers about seven eighths of the way.
+        Assert.InRange(halfway.x, 1.8f, 1.95f);
         Assert.Equal(new Vector3(2f, 3f, 4f), tweening.transform.localScale);
         Assert.True(tweening.transform.rotation == turned);
         Assert.False(tweening.InterpolatingAnything);
+    }
+
+    [Fact]
+    public void TweeningPingpongOrMoveByStartedOverAPingpongStopsIt()
+    {
+        var tweening = NewTweening();
+
+        tweening.MoveByPingpong(new Vector3(4f, 0f, 0f), 0.5f);
+        EngineHost.Run(0.2f);
+        tweening.MoveByPingpong(new Vector3(0f, 0f, 4f), 0.5f);
+        EngineHost.Run(0.2f);
+        tweening.MoveBy(new Vector3(0f, 2f, 0f), 0.2f);
+        EngineHost.Run(0.3f);
+        var end = tweening.transform.position;
+        EngineHost.Run(0.5f);
+
+        Assert.Equal(2f, end.y, 4);
+        Assert.Equal(end, tweening.transform.position);
+        Assert.False(tweening.Moving);
     }
 
     [Fact]

@@ -8,8 +8,9 @@ using Xunit;
 public class RuleTests : HostTest
 {
     [Fact]
-    public void ProgressSaveThenLoadRestoresEveryFieldFromAnExactSizeFile()
+    public void ProgressSaveOverALongerFileThenLoadRestoresEveryFieldFromAnExactSizeFile()
     {
+        File.WriteAllBytes(Path.Combine(SaveFolder, "progress.pgs"), Enumerable.Repeat((byte)1, 120).ToArray());
         SaveProgress(p =>
         {
             p.Cleared[3] = true;
@@ -31,21 +32,31 @@ public class RuleTests : HostTest
     }
 
     [Fact]
-    public void ProgressLoadOfALongerFileReadsOnlyWhatTheSlowPathAllows()
+    public void ProgressLoadOfALongerOrShorterFileKeepsWhatTheFileHolds()
     {
-        SaveProgress(p => { });
-        // Two bytes longer than expected: the first two Cleared entries are read, the rest of the
-        // Cleared block is skipped, and the running count stops before LastStage.
-        var bytes = Enumerable.Repeat((byte)1, 93).ToArray();
-        File.WriteAllBytes(Path.Combine(SaveFolder, "progress.pgs"), bytes);
+        SaveProgress(p =>
+        {
+            p.Cleared[3] = true;
+            p.Cleared[70] = true;
+            p.TutDragViewed = true;
+            p.LastStage = 42;
+        });
+        var path = Path.Combine(SaveFolder, "progress.pgs");
+        var save = File.ReadAllBytes(path);
 
-        var loaded = Saved();
+        // A stale byte after the save: every field is still read in place.
+        File.WriteAllBytes(path, save.Append((byte)1).ToArray());
+        var longer = Saved();
+        // Cut inside the Cleared block: what is there is read, and loading stops at the end.
+        File.WriteAllBytes(path, save.Take(50).ToArray());
+        var shorter = Saved();
 
-        Assert.Equal(2, loaded.ClearedCount);
-        Assert.True(loaded.Cleared[0] && loaded.Cleared[1]);
-        Assert.All(loaded.ExplanationsViewed, Assert.True);
-        Assert.True(loaded.TutDragViewed && loaded.ClearedCreditViewed);
-        Assert.Equal(0, loaded.LastStage);
+        Assert.Equal(new[] { 3, 70 }, Enumerable.Range(0, 80).Where(i => longer.Cleared[i]));
+        Assert.True(longer.TutDragViewed);
+        Assert.Equal(42, longer.LastStage);
+        Assert.Equal(new[] { 3 }, Enumerable.Range(0, 80).Where(i => shorter.Cleared[i]));
+        Assert.False(shorter.TutDragViewed);
+        Assert.Equal(0, shorter.LastStage);
     }
 
     [Fact]
@@ -127,6 +138,29 @@ public class RuleTests : HostTest
         target.ScrapValues();
 
         Assert.Equal(3, target.Value);
+    }
+
+    [Fact]
+    public void AStageClearsOnlyWhenTheSumMeetsTheAnswerExactlyAndNotWhenItOvershoots()
+    {
+        OpenStage(2);
+        var board = StageScene.s_board;
+        var target = Find<AnswerBehaviour>();
+        target.Answer = 7;
+        board.SetBlocked(6, 4, true);
+        board.SetValue(6, 4, 5);
+        board.SetBlocked(4, 2, true);
+        board.SetValue(4, 2, 4);
+
+        target.ScrapValues();
+        Find<StageScene>().CheckAnswers();
+        var overshot = Saved().Cleared[1];
+        board.SetValue(4, 2, 2);
+        target.ScrapValues();
+        Find<StageScene>().CheckAnswers();
+
+        Assert.False(overshot);
+        Assert.True(Saved().Cleared[1]);
     }
 
     [Fact]

@@ -42,8 +42,8 @@ namespace GarviLio.Achievement
                         UnityEngine.Social.ShowAchievementsUI();
                 });
             }
-
-            UnityEngine.Social.ShowAchievementsUI();
+            else
+                UnityEngine.Social.ShowAchievementsUI();
         }
 
 
