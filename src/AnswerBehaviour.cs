@@ -70,9 +70,9 @@ public class AnswerBehaviour : MonoBehaviour
         _value = ScrapValuesHorizontally(board) + ScrapValuesVertically(board);
         if (_prevValue != _value)
         {
-            var _isCorrect = _value == _answer ? true : false;
+            var isCorrect = _value == _answer;
             _visualizer.ChangeShape(_value);
-            if (_isCorrect)
+            if (isCorrect)
             {
                 _animator.SetTrigger("Correct");
             }

@@ -46,19 +46,19 @@ public class BoardGroup : MonoBehaviour
 
     public FromTo GetFromToInfo(Vector2 from)
     {
-        var from_ = new Vector2Int((int)from.x, (int)from.y);
+        var fromTile = new Vector2Int((int)from.x, (int)from.y);
         // Extension counts tiles, so subtracting one gives an inclusive end. A (3,1) block at
         // (2,4) covers (2,4) to (4,4).
-        var to_ = from_ + Extension - Vector2Int.one;
+        var toTile = fromTile + Extension - Vector2Int.one;
 
-        return new FromTo(from_, to_);
+        return new FromTo(fromTile, toTile);
     }
 
     public void Reset()
     {
         // This requires a child named "Collider", otherwise it throws.
-        BoxCollider _collider = transform.Find("Collider").GetComponent<BoxCollider>();
-        _collider.size = new Vector3(0.99f, 1, 0.9f);
+        BoxCollider boxCollider = transform.Find("Collider").GetComponent<BoxCollider>();
+        boxCollider.size = new Vector3(0.99f, 1, 0.9f);
     }
 
     public FromTo GetCurrentFromToInfo()

@@ -47,13 +47,13 @@ public class CurtainCallSystem : MonoBehaviour
     /// enumerates.
     /// </summary>
     IEnumerable<CurtainCall> _appearCurtainCalls;
-    IEnumerable<CurtainCall> _disappearrCurtainCalls;
+    IEnumerable<CurtainCall> _disappearCurtainCalls;
 
     void Start()
     {
         var calls = FindObjectsOfType<CurtainCall>();
         _appearCurtainCalls = AppearOrderByType(_orderType, calls);
-        _disappearrCurtainCalls = DisappearOrderByType(_orderType, calls);
+        _disappearCurtainCalls = DisappearOrderByType(_orderType, calls);
         _audioManager = FindObjectOfType<AudioManager>();
     }
 
@@ -137,7 +137,7 @@ public class CurtainCallSystem : MonoBehaviour
 
     public void Disappear()
     {
-        StartCoroutine(DisappearRoutine(_disappearrCurtainCalls));
+        StartCoroutine(DisappearRoutine(_disappearCurtainCalls));
     }
 
     IEnumerator DisappearRoutine(IEnumerable<CurtainCall> calls)

@@ -58,9 +58,9 @@ public class MainScene : MonoBehaviour
         var inputData = _inputManager.PrimaryInputData;
         if (inputData.Anything)
         {
-            bool is_pointer = EventSystem.current.IsPointerOverGameObject(0);
+            bool isPointerOverUI = EventSystem.current.IsPointerOverGameObject(0);
             // Ignored while a fade is running, so repeated taps do not restart the transition.
-            if (inputData.Phase == InputPhase.Began && !is_pointer && !_sceneLoader.Fading)
+            if (inputData.Phase == InputPhase.Began && !isPointerOverUI && !_sceneLoader.Fading)
             {
                 if (!_audioManager.Sfx.IsPlaying(Sfxs.StageSelect))
                 {
@@ -116,8 +116,8 @@ public class MainScene : MonoBehaviour
             builder.Call<AndroidJavaObject>("setCancelable", true);
             builder.Call<AndroidJavaObject>("setPositiveButton", "Yes", new PositiveButtonListner());
             builder.Call<AndroidJavaObject>("setNegativeButton", "No", new NegativeButtonListner());
-            AndroidJavaObject show = builder.Call<AndroidJavaObject>("create");
-            show.Call("show");
+            AndroidJavaObject dialog = builder.Call<AndroidJavaObject>("create");
+            dialog.Call("show");
         }));
     }
 }

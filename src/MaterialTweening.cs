@@ -10,10 +10,10 @@ public class MaterialTweening : MonoBehaviour
 
     void Awake()
     {
-        var m = GetComponent<MeshRenderer>();
+        var meshRenderer = GetComponent<MeshRenderer>();
         // sharedMaterial means every renderer using this material is recoloured, not just this
         // one.
-        _material = m.sharedMaterial;
+        _material = meshRenderer.sharedMaterial;
     }
 
     #endregion

@@ -46,7 +46,7 @@ public class Progress : ScriptableObject
     public int FurthestStage
     {
         get {
-            int furthestViewdStage = 0;
+            int furthestClearedStage = 0;
 
             for (int i = 0; i < Cleared.Length; i++) {
                 // The first uncleared stage ends the run, even if later stages are cleared.
@@ -54,10 +54,10 @@ public class Progress : ScriptableObject
                     break;
                 }
 
-                furthestViewdStage = i;
+                furthestClearedStage = i;
             }
 
-            return furthestViewdStage;
+            return furthestClearedStage;
         }
     }
 
@@ -88,11 +88,11 @@ public class Progress : ScriptableObject
             // Expected size of the current save: one byte per bool in Cleared and
             // ExplanationsViewed, two more bools, and four bytes for LastStage. With 80 stages and
             // 5 explanations this gives 80 + 5 + 2 + 4 = 91 bytes.
-            int fileLength = Cleared.Length + ExplanationsViewed.Length + 2 + 4;
+            int expectedLength = Cleared.Length + ExplanationsViewed.Length + 2 + 4;
             FileInfo info = new FileInfo(Application.persistentDataPath + "/progress.pgs");
             // A file of any other size goes through the slower path, which checks the remaining
             // length before each read and stops early instead of reading past the end.
-            if (info.Length != fileLength) {
+            if (info.Length != expectedLength) {
                 FileStream fs = File.Open(Application.persistentDataPath + "/progress.pgs", FileMode.Open);
                 using (BinaryReader br = new BinaryReader(fs)) {
                     int readLength = 0;

@@ -394,9 +394,9 @@ public class SelectStage : MonoBehaviour
     /// <summary>
     /// Seconds needed to reach targetIndex from the current camera z at the given speed.
     /// </summary>
-    private float CalculateTimeToSnap(int targetIndex, float dividor)
+    private float CalculateTimeToSnap(int targetIndex, float speed)
     {
-        return Mathf.Abs(targetIndex * Offset - _mainCamera.position.z) / dividor;
+        return Mathf.Abs(targetIndex * Offset - _mainCamera.position.z) / speed;
     }
 
     /// <summary>
@@ -442,7 +442,7 @@ public class SelectStage : MonoBehaviour
         {
             var transform = stagesParent.transform.GetChild(i);
             var textMeshProUGUI = transform.gameObject.GetComponentInChildrenRecursive<TextMeshProUGUI>();
-            var outBoardryMeshRenderer = transform.Find("OutBoard").GetComponent<MeshRenderer>();
+            var outBoardMeshRenderer = transform.Find("OutBoard").GetComponent<MeshRenderer>();
             var boardMeshRenderer = transform.Find("Board").GetComponent<MeshRenderer>();
             var answer = transform.GetComponentInChildren<SelectStageAnswer>();
             // Child order under the answer object must match the StageConstants.AnswerObjects
@@ -451,14 +451,14 @@ public class SelectStage : MonoBehaviour
             var answerMeshRenderer = answer.transform.GetChild((int)(StageConstants.AnswerObjects.Answers)).GetComponent<MeshRenderer>();
             _stageTransforms.Add(transform);
             _stageTexts.Add(textMeshProUGUI);
-            _outboardRenderers.Add(outBoardryMeshRenderer);
+            _outboardRenderers.Add(outBoardMeshRenderer);
             _boardRenderers.Add(boardMeshRenderer);
             _answerRenderers.Add(answerMeshRenderer);
             _valueRenderers.Add(valueMeshRenderer);
 
             transform.localScale = SmallScale;
             textMeshProUGUI.color = _textTransparentColor;
-            outBoardryMeshRenderer.material.SetColor("_MainColor", _outboardTransparentColor);
+            outBoardMeshRenderer.material.SetColor("_MainColor", _outboardTransparentColor);
             boardMeshRenderer.material.SetColor("_MainColor", _boardTransparentColor);
             _answers.Add(answer);
 

@@ -30,11 +30,11 @@ public class StageScene : MonoBehaviour
 
     private void Awake()
     {
-        float s = Screen.height / (float)Screen.width;
+        float aspect = Screen.height / (float)Screen.width;
 
         // Tall screens (height at least twice the width) get a larger orthographic size so the
         // board fits.
-        if (s >= 2f)
+        if (aspect >= 2f)
         {
             Camera.main.orthographicSize = 11f;
         }
@@ -50,10 +50,10 @@ public class StageScene : MonoBehaviour
         _achievementManager = FindObjectOfType<AchievementManager>();
 
         var boardName = _board.name;
-        var corrected = boardName.Substring(5);
+        var stageNumber = boardName.Substring(5);
         // The board's name after the first five characters is the one-based stage number;
         // _sceneIndex is zero-based.
-        _sceneIndex = int.Parse(corrected) - 1;
+        _sceneIndex = int.Parse(stageNumber) - 1;
 
         _curtainCallSystem = GetComponent<CurtainCallSystem>();
         _audioManager = FindObjectOfType<AudioManager>();
@@ -151,20 +151,19 @@ public class StageScene : MonoBehaviour
     {
         if (_canCheckAnswer)
         {
-            // Despite the name, this flag becomes true when any answer is wrong; the stage clears
-            // only while it stays false.
-            var allCorrect = false;
+            // Becomes true when any answer is wrong; the stage clears only while it stays false.
+            var anyWrong = false;
             for (int i = 0; i < _answers.Length; i++)
             {
                 var correct = _answers[i].CheckAnswer();
                 if (!correct)
                 {
-                    allCorrect = true;
+                    anyWrong = true;
                     break;
                 }
             }
 
-            if (!allCorrect)
+            if (!anyWrong)
             {
                 // Blocks re-checking so the clear is saved and announced once.
                 _canCheckAnswer = false;

@@ -95,10 +95,10 @@ public class Tweening : MonoBehaviour {
 
         StopMove();
 
-        _moveRoutine = MovetoRoutine(time, target, space, type, beginFunction, endFunction);
+        _moveRoutine = MoveToRoutine(time, target, space, type, beginFunction, endFunction);
         StartCoroutine(_moveRoutine);
     }
-    private IEnumerator MovetoRoutine(float time, Vector3 target, Space space, MyMath.EaseType type, TweenBeginFunction beginFunction, TweenEndFunction endFunction) {
+    private IEnumerator MoveToRoutine(float time, Vector3 target, Space space, MyMath.EaseType type, TweenBeginFunction beginFunction, TweenEndFunction endFunction) {
 
         if (beginFunction != null) {
             beginFunction();
@@ -332,11 +332,11 @@ public class Tweening : MonoBehaviour {
 
         StopMove();
 
-        _moveRoutine = MoveByRecursiveRoutine(amount, time, delay, type);
+        _moveRoutine = MoveByPingpongRoutine(amount, time, delay, type);
         StartCoroutine(_moveRoutine);
 
     }
-    private IEnumerator MoveByRecursiveRoutine(Vector3 amount, float time, float delay, MyMath.EaseType type) {
+    private IEnumerator MoveByPingpongRoutine(Vector3 amount, float time, float delay, MyMath.EaseType type) {
 
         if (delay > 0f) {
             yield return new WaitForSeconds(delay);
