@@ -52,8 +52,7 @@ public class AnswerBehaviour : MonoBehaviour
     }
     public bool CheckAnswer()
     {
-        var _v = _value;
-        if (_v == _answer)
+        if (_value == _answer)
         {
             return true;
         }

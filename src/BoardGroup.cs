@@ -77,7 +77,7 @@ public class BoardGroup : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        SetValues(); ;
+        SetValues();
 
     }
 

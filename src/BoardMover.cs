@@ -198,7 +198,6 @@ public partial class BoardMover : MonoBehaviour
         }
         var pos = transform.position.ToBoardVector2();
         var fromTo = _boardGroup.GetCurrentFromToInfo();
-        var board = StageScene.s_board;
         // Only From is used; To is kept to keep the footprint shape.
         var boardTarget = new FromTo(pos,pos + (fromTo.To - fromTo.From));
         StartCoroutine(SnapToRoutine(boardTarget.From));

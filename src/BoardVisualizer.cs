@@ -20,8 +20,6 @@ public class BoardVisualizer : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        // gap is read here but not used in the drawing below.
-        float gap = Board.Gap;
         // Lines run along x at each z from 0 to Height inclusive, so a board of height N gets N + 1
         // lines.
         for (int i = 0; i <= Board.Height; i++) {

@@ -86,11 +86,10 @@ public class CursorControl : MonoBehaviour
 	private System.Collections.IEnumerator SizeToRoutine(Vector2 target, float time, MyMath.EaseType easeType)
 	{
 		QUAVIRA.Timer timer = new QUAVIRA.Timer(time);
-		MyMath.EasingFunction funciton = MyMath.GetEasingFunction(easeType);
 
 		Vector2 start = _cursor.sizeDelta;
 		while (!timer.Tick(Time.deltaTime)) {
-			// The easing function is fetched but not applied, so the change is always linear.
+			// easeType is not applied, so the change is always linear.
 			_cursor.sizeDelta = Vector2.Lerp(start, target, timer.Percent);
 			yield return null;
 		}
@@ -113,7 +112,6 @@ public class CursorControl : MonoBehaviour
 	private System.Collections.IEnumerator ColorToRoutine(Color target, float time, MyMath.EaseType easeType)
 	{
 		QUAVIRA.Timer timer = new QUAVIRA.Timer(time);
-		MyMath.EasingFunction funciton = MyMath.GetEasingFunction(easeType);
 
 		Color start = _cursorImage.color;
 		while (!timer.Tick(Time.deltaTime)) {

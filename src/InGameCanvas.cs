@@ -88,7 +88,6 @@ public class InGameCanvas : MonoBehaviour
 
     void SetAudioVolumeStates()
     {
-        var musicValue = _audioManager._mixerControl.GetMusicVolume();
         _isBgmOn = _audioManager.MusicOn;
 
         if (_isBgmOn)
@@ -100,7 +99,6 @@ public class InGameCanvas : MonoBehaviour
             _bgmImage.sprite = _bgmOffSprite;
         }
 
-        var sfxValue = _audioManager._mixerControl.GetSFXVolume();
         _isSfxOn = _audioManager.SfxOn;
 
         if (_isSfxOn)
@@ -124,7 +122,6 @@ public class InGameCanvas : MonoBehaviour
         {
             if (data.Phase == InputPhase.Began)
             {
-                var is_pointer = IsPointerOverUIObject(data);
                 // Only a touch that begins counts, so a drag that began elsewhere does not close
                 // the menu partway through.
                 if (!IsPointerOverUIObject(data) && _isOpen)

@@ -20,7 +20,7 @@ public class Progress : ScriptableObject
     {
         get {
             // True only when every entry in Cleared is set.
-            return ClearedCount == Cleared.Length ? true : false;
+            return ClearedCount == Cleared.Length;
         }
     }
 
@@ -106,7 +106,7 @@ public class Progress : ScriptableObject
                         int skipCount = Cleared.Length - readLength;
                         for (int i = 0; i < skipCount; i++) {
                             if (readLength + 1 <= info.Length) {
-                                bool dummy = br.ReadBoolean();
+                                br.ReadBoolean();
                                 readLength++;
                             } else {
                                 return;

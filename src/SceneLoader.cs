@@ -21,8 +21,7 @@ public class SceneLoader : MonoBehaviour
     {
         // Returns -1 when no stage is pending.
         get { 
-            int index = _nextStageIndexToLoad;
-            return  index; 
+            return _nextStageIndexToLoad; 
         }
         set { 
             _nextStageIndexToLoad = value; 

@@ -406,7 +406,6 @@ public class Tweening : MonoBehaviour {
         QUAVIRA.Timer timer = new QUAVIRA.Timer(time);
         Vector3 start = transform.position;
         Vector3 target = transform.TransformPoint(amount);
-        Vector3 position = Vector3.zero;
 
         while (!timer.Tick(Time.deltaTime)) {
             transform.position = Vector3.LerpUnclamped(start, target, curve.Evaluate(timer.Percent));

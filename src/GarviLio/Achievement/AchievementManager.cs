@@ -91,15 +91,11 @@ namespace GarviLio.Achievement
         /// </summary>
         private bool SatisfyUnlockData(StageThemeRange range)
         {
-            bool clear = false;
-
             for (int a = range.From; a <= range.To; a++)
             {
                 if (a < _progress.Cleared.Length)
                 {
-                    clear = !_progress.Cleared[a];
-
-                    if (clear)
+                    if (!_progress.Cleared[a])
                         return false;
                 }
             }
